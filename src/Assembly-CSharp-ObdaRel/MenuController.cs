@@ -6,18 +6,6 @@ using UnityEngine;
 
 public partial class MenuController : MonoBehaviour
 {
-    private sealed partial class ej : IEnumerator<object>, IEnumerator, IDisposable
-    {
-        object IEnumerator.Current
-        {
-            [DebuggerHidden]
-            get
-            {
-                return adk;
-            }
-        }
-    }
-
     private sealed class ek : IEnumerator<object>, IEnumerator, IDisposable
     {
         private int state;
@@ -684,21 +672,4 @@ public partial class MenuController : MonoBehaviour
         }
     }
 
-    private sealed partial class ep : IEnumerator<object>, IEnumerator, IDisposable
-    {
-        private int aea;
-        private object aeb;
-        public MenuController aec;
-
-        [DebuggerHidden]
-        public ep(int state)
-        {
-            aea = state;
-        }
-
-        [DebuggerHidden]
-        void IDisposable.Dispose()
-        {
-        }
-    }
 }

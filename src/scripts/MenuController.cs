@@ -78,59 +78,6 @@ public partial class MenuController : MonoBehaviour
 
 
 
-	IEnumerator HideSmashPoints()
-	{
-		yield return new WaitForSeconds (2);
-
-		smashPointParent.SetActive (false);
-		tempSmashPoints = 0;
-	}
-
-
-
-	IEnumerator DoubleDrift()
-	{
-		doubleDriftSlider.value = 1;
-		driftMultiplier = 2;
-		doubleDriftButton.gameObject.SetActive (false);
-		doubleDriftParent.SetActive (true);
-		doubleDriftSliderDecrease.time = eventBoostDiamond () * 10;
-
-		yield return new WaitForSeconds (eventBoostDiamond () * 10);
-
-		doubleDriftButton.gameObject.SetActive (true);
-		doubleDriftParent.SetActive (false);
-		driftMultiplier = 1;
-	}
-
-
-
-	IEnumerator CountDownLoseCash()
-	{
-		for (float loseCashShown = eventProperties.loseCash; loseCashShown > 0; loseCashShown -= eventProperties.loseCash / 100f) {
-			acceptLoseCashLabel.text = "" + Mathf.Clamp (loseCashShown, 0, eventProperties.loseCash).ToString ("n0");
-			yield return null;
-		}
-
-		acceptLoseCashLabel.text = "0";
-	}
-
-
-
-	IEnumerator CollidedWhileDrifting()
-	{
-		collidedDrifting = true;
-		scoreToShow = 0;
-
-		yield return new WaitForSeconds (1);
-
-		collidedDrifting = false;
-		scorePopupParent.SetActive (false);
-		scorePopupDisabled = true;
-	}
-
-
-
 	IEnumerator EventFinished(bool finished)
 	{
 		finishedTopLeftText.SetActive (false);

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AccelerometerInputSetter : MonoBehaviour
+{
+    public static float sensitivity;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CheckPointKeeper : MonoBehaviour
+{
+    public GameObject[] checkpoints;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CheckpointRotator : MonoBehaviour
+{
+    public UISprite mainSprite;
+}

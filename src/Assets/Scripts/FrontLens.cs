@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FrontLens : MonoBehaviour
+{
+    public static Transform pivot;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MapKeeper : MonoBehaviour
+{
+    public bool unlocked;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class NavArrow : MonoBehaviour
+{
+    public Transform target;
+    public Transform carTransform;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RearLensFlare : MonoBehaviour
+{
+    public static Transform pivot;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ShopManager : MonoBehaviour
+{
+    public GameObject background;
+
+    private void Awake()
+    {
+        TheManager.shopManager = this;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SpeedCameraKeeper : MonoBehaviour
+{
+    public float requiredSpeed;
+}

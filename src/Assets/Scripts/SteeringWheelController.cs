@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SteeringWheelController : MonoBehaviour
+{
+    public float maxAngle;
+}

@@ -1,0 +1,39 @@
+// Stand-in for Realistic Car Controller's RCC_Camera: holds the mode, the followed car and the TPS distance/height; no camera movement.
+using UnityEngine;
+
+public class RCC_Camera : MonoBehaviour
+{
+    public enum CameraMode
+    {
+        TPS,
+        FPS,
+        WHEEL,
+        FIXED,
+        CINEMATIC,
+        TOP
+    }
+
+    public CameraMode cameraMode;
+    public GameObject playerCar;
+    public float TPSDistance = 6f;
+    public float TPSHeight = 2f;
+
+    // The shake tween on the camera's own object, added if the prefab has none.
+    public TweenPosition cameraShakeTween
+    {
+        get
+        {
+            TweenPosition tween = GetComponent<TweenPosition>();
+            if (tween == null)
+            {
+                tween = gameObject.AddComponent<TweenPosition>();
+            }
+            return tween;
+        }
+    }
+
+    public void SetPlayerCar(GameObject player)
+    {
+        playerCar = player;
+    }
+}
