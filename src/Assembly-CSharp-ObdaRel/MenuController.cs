@@ -77,6 +77,13 @@ public partial class MenuController : MonoBehaviour
         }
     }
 
+    private IEnumerator StartTimeTrialMode()
+    {
+        el routine = new el(0);
+        routine.adq = this;
+        return routine;
+    }
+
     private sealed class el : IEnumerator<object>, IEnumerator, IDisposable
     {
         private int state;
@@ -223,6 +230,13 @@ public partial class MenuController : MonoBehaviour
                 return current;
             }
         }
+    }
+
+    private IEnumerator StartParkourMode()
+    {
+        em routine = new em(0);
+        routine.adt = this;
+        return routine;
     }
 
     private sealed class em : IEnumerator<object>, IEnumerator, IDisposable

@@ -98,7 +98,6 @@ namespace UnityEngine
                 clone.transform.position = position;
                 clone.transform.rotation = rotation;
             }
-            SceneManagement.SceneManager.AddRoot(clone);
             Engine.Awaken(clone);
             return (T)map[original];
         }
