@@ -68,7 +68,7 @@ public static class Prefabs
             GameObject wheel = Child(car, wheelNames[i] + "Wheel", WheelPosition(i));
             Child(wheel, wheelNames[i] + "WheelModel", Vector3.zero);
             typeof(RCC_CarControllerV3).GetField(sides[i] + "WheelCollider").SetValue(controller, collider.GetComponent<RCC_WheelCollider>());
-            typeof(RCC_CarControllerV3).GetField(sides[i] + "WheelTransform").SetValue(controller, wheel.transform);
+            typeof(RCC_CarControllerV3).GetField(sides[i] + "WheelTransform")?.SetValue(controller, wheel.transform);
         }
         controller.chassis = Child(car, "chassis", Vector3.zero);
         Child(controller.chassis, "BodyCollider", new Vector3(0, 0.5f, 0), typeof(Collider));

@@ -5,12 +5,7 @@ public class RCC_Camera : MonoBehaviour
 {
     public enum CameraMode
     {
-        TPS,
-        FPS,
-        WHEEL,
-        FIXED,
-        CINEMATIC,
-        TOP
+        TPS
     }
 
     public CameraMode cameraMode;

@@ -6,10 +6,7 @@ public class RCC_CarControllerV3 : MonoBehaviour
 {
     public enum WheelType
     {
-        FWD,
-        RWD,
-        AWD,
-        BIASED
+        AWD
     }
 
     // Driving state, set by the host (no physics here).
@@ -46,8 +43,6 @@ public class RCC_CarControllerV3 : MonoBehaviour
     public RCC_WheelCollider FrontRightWheelCollider;
     public RCC_WheelCollider RearLeftWheelCollider;
     public RCC_WheelCollider RearRightWheelCollider;
-    public Transform FrontLeftWheelTransform;
-    public Transform FrontRightWheelTransform;
     public Transform RearLeftWheelTransform;
     public Transform RearRightWheelTransform;
     public GameObject chassis;
