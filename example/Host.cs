@@ -198,11 +198,7 @@ public static class Host
         var found = new List<T>();
         foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
         {
-            // A clone instantiated under a parent is also listed among the roots: walk it once, from its real root.
-            if (root != null && (object)root.transform.parent == null)
-            {
-                found.AddRange(root.GetComponentsInChildren<T>(true));
-            }
+            found.AddRange(root.GetComponentsInChildren<T>(true));
         }
         return found;
     }

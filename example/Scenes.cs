@@ -64,6 +64,7 @@ public static class Scenes
         var market = new GameObject("Market");
         market.AddComponent<MarketParent>();
         market.AddComponent<ShopManager>().background = Prefabs.Child(market, "ShopBackground", Vector3.zero);
+        market.GetComponent<ShopManager>().background.SetActive(false);
         Fill();
         // In the scene file the double-drift slider's own object carries its SliderDecrease.
         UnityEngine.Object.Destroy(menu.doubleDriftSliderDecrease.gameObject);

@@ -390,6 +390,7 @@ public partial class MenuController : MonoBehaviour
         if (eventProperties.eventType == "Parkour")
         {
             Destroy(parkourParent);
+            parkourDashboardParent.SetActive(false);
             DisableReturnParkourAdvisor();
         }
 
