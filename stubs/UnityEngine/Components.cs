@@ -50,9 +50,7 @@ namespace UnityEngine
 
     public struct JointSpring
     {
-        public float spring;
         public float damper;
-        public float targetPosition;
     }
 
     public class WheelCollider : Collider
@@ -78,12 +76,10 @@ namespace UnityEngine
         public float volume = 1;
         public bool mute;
         public bool loop;
-        public bool isPlaying;
         public AudioClip lastOneShot;
 
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1)
@@ -153,7 +149,6 @@ namespace UnityEngine
 
         public struct MainModule
         {
-            public Color startColor;
         }
 
         public EmissionModule emission = new EmissionModule { enabled = true };

@@ -41,7 +41,6 @@ namespace UnityEngine
             Time.unscaledDeltaTime = frameTime;
             Time.deltaTime = frameTime * Time.timeScale;
             Time.unscaledTime += Time.unscaledDeltaTime;
-            Time.realtimeSinceStartup = Time.unscaledTime;
             Time.time += Time.deltaTime;
             Time.frameCount++;
             inFrame = true;
@@ -298,7 +297,6 @@ namespace UnityEngine
             Time.timeScale = 1;
             Time.time = 0;
             Time.unscaledTime = 0;
-            Time.realtimeSinceStartup = 0;
             Time.frameCount = 0;
         }
     }
@@ -341,7 +339,6 @@ namespace UnityEngine
         public static float deltaTime;
         public static float unscaledDeltaTime;
         public static float unscaledTime;
-        public static float realtimeSinceStartup;
         public static int frameCount;
     }
 
