@@ -13,7 +13,8 @@ public static class Prefabs
     {
         RegisterCar();
         RegisterEvents();
-        GameObject camera = Prefab("RCCCamera", typeof(RCC_Camera));
+        GameObject camera = Prefab("RCCCamera", typeof(RCC_Camera), typeof(TweenPosition));
+        camera.GetComponent<RCC_Camera>().cameraShakeTween = camera.GetComponent<TweenPosition>();
         Child(camera, "Pivot", Vector3.zero, typeof(Camera), typeof(UnityStandardAssets.ImageEffects.BlurOptimized));
         Prefab("Misc/HeadLight", typeof(Light));
         GameObject cinematic = Prefab("Misc/CinematicCameraPositions");
@@ -68,7 +69,10 @@ public static class Prefabs
             GameObject wheel = Child(car, wheelNames[i] + "Wheel", WheelPosition(i));
             Child(wheel, wheelNames[i] + "WheelModel", Vector3.zero);
             typeof(RCC_CarControllerV3).GetField(sides[i] + "WheelCollider").SetValue(controller, collider.GetComponent<RCC_WheelCollider>());
-            typeof(RCC_CarControllerV3).GetField(sides[i] + "WheelTransform")?.SetValue(controller, wheel.transform);
+            if (i >= 2)
+            {
+                typeof(RCC_CarControllerV3).GetField(sides[i] + "WheelTransform").SetValue(controller, wheel.transform);
+            }
         }
         controller.chassis = Child(car, "chassis", Vector3.zero);
         Child(controller.chassis, "BodyCollider", new Vector3(0, 0.5f, 0), typeof(Collider));

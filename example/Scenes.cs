@@ -38,7 +38,7 @@ public static class Scenes
             typeof(GamePlayManager).GetField(area).SetValue(gpm, new GameObject(char.ToUpper(area[0]) + area.Substring(1)));
         }
         gpm.offroadParent.SetActive(false);
-        gpm.trafficSpawnerObject.AddComponent<TSTrafficSpawner>();
+        gpm.trafficSpawnerObject.AddComponent<TSTrafficSpawner>().TrafficCarsParent = Prefabs.Child(gpm.trafficSpawnerObject, "TrafficCarsParent", Vector3.zero).transform;
         gpm.todSky = new GameObject("Sky").AddComponent<TOD_Sky>();
         gpm.eventsParent = new GameObject("Events");
         gpm.carStartTransform = new GameObject("CarStart").transform;

@@ -13,19 +13,7 @@ public class RCC_Camera : MonoBehaviour
     public float TPSDistance = 6f;
     public float TPSHeight = 2f;
 
-    // The shake tween on the camera's own object, added if the prefab has none.
-    public TweenPosition cameraShakeTween
-    {
-        get
-        {
-            TweenPosition tween = GetComponent<TweenPosition>();
-            if (tween == null)
-            {
-                tween = gameObject.AddComponent<TweenPosition>();
-            }
-            return tween;
-        }
-    }
+    public TweenPosition cameraShakeTween;
 
     public void SetPlayerCar(GameObject player)
     {
