@@ -115,7 +115,8 @@ public static class Host
     }
 
     // What a button or trigger script does: call a public method of a game script in the scene.
-    static string Call(string methodName, string[] args)
+    // A last string parameter takes the rest of the line.
+    static string Call(string methodName, string[] words)
     {
         Assembly game = typeof(TheManager).Assembly;
         foreach (MonoBehaviour script in All<MonoBehaviour>())
@@ -123,6 +124,9 @@ public static class Host
             foreach (MethodInfo method in script.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
             {
                 ParameterInfo[] parameters = method.GetParameters();
+                int last = parameters.Length - 1;
+                string[] args = last >= 0 && words.Length > last && parameters[last].ParameterType == typeof(string)
+                    ? [.. words[..last], string.Join(" ", words[last..])] : words;
                 int required = Array.FindAll(parameters, p => !p.IsOptional).Length;
                 if (method.Name != methodName || method.DeclaringType.Assembly != game || args.Length < required || args.Length > parameters.Length)
                 {
@@ -147,7 +151,7 @@ public static class Host
                 return "";
             }
         }
-        return "error: unknown command or method '" + methodName + "' with " + args.Length + " argument(s)\n";
+        return "error: unknown command or method '" + methodName + "' with " + words.Length + " argument(s)\n";
     }
 
     // set Component.field value: that field of the first such component in the scene.

@@ -118,7 +118,7 @@ public static class Prefabs
         Prefab("Events/EventsParent");
         string[] types = { "TimeTrial", "Parkour", "StreetShow", "DriftExtreme", "DriftExtreme" };
         int[] numbers = { 1, 1, 1, 1, 2 };
-        for (int level = 0; level < 2; level++)
+        for (int level = 0; level <= 10; level++)
         {
             for (int i = 0; i < types.Length; i++)
             {
@@ -131,7 +131,7 @@ public static class Prefabs
                 course.GetComponent<CheckPointKeeper>().checkpoints = checkpoints;
             }
         }
-        for (int level = 1; level <= 2; level++)
+        for (int level = 1; level <= 10; level++)
         {
             Scenes.SpeedCamera(Prefab("Events/EventStarters/" + level + "/SpeedCamera/1"));
         }

@@ -14,7 +14,7 @@ public static class Scenes
     {
         "gamePlayParent", "freeroamParent", "pauseFreeroamParent", "pauseGeneralParent", "pauseGeneralActivatedSprite",
         "renderTexturePanel", "mainCamera", "manualGearShiftingParent", "arrowsControllerParent", "headlightsOffObject",
-        "absOffObject", "espOffObject", "gripOnObject"
+        "absOffObject", "espOffObject", "gripOnObject", "restartCarButton"
     };
 
     static GameObject uiRoot;

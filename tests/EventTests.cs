@@ -156,7 +156,8 @@ public class EventTests : GameTest
         Assert.False(Shown("nextLevelParent"));
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentEventLevel"));
         Run("ContinueEvent", "wait 1");
-        Assert.False(Shown("parkourDashboardParent"));
+        Assert.False(Shown("parkourDashboardParent") || Shown("returnParkourButton"));
+        Assert.True(Shown("restartCarButton"));
         Assert0();
     }
 
@@ -219,7 +220,7 @@ public class EventTests : GameTest
     }
 
     [Fact]
-    public void DriftCheckpointModeWrongWayZeroesTheDrift()
+    public void DriftCheckpointModeWrongWayZeroesTheDriftAndTooFewPointsFail()
     {
         StartEvent("DriftCheckpointEvent");
         Assert.True(Shown("driftExtremeCheckpointParent"));
@@ -242,6 +243,27 @@ public class EventTests : GameTest
         Assert.Equal("10 m", Text("scoreLabel"));
         Run("touch DriftCheckpoint");
         Assert.Equal("1", Text("driftCurrentCheckpointLabel"));
+        Run("touch DriftCheckpoint", "touch DriftCheckpoint", "wait 0.2");
+        Assert.True(Shown("eventFailedParent"));
+        Assert.Equal(900, PlayerPrefs.GetInt("Cash"));
+        Assert.Equal(0, PlayerPrefs.GetInt("DriftExtremeLevel2"));
+        Assert0();
+    }
+
+    [Fact]
+    public void LeavingDuringTheStartOrAParkourRestoresFreeRoam()
+    {
+        Run("prefs TimeTrialLevel1 10", "touch TimeTrialEvent", "ActivateAcceptBetParent", "AcceptBet", "wait 2");
+        Assert0();
+        Run("PauseGame", "LeaveEvent", "wait 5", "PlayGame", "wait 62");
+        Assert.Null(Host.Find("TimerObject"));
+        Assert.Equal(1000, PlayerPrefs.GetInt("Cash"));
+
+        StartEvent("ParkourEvent");
+        Assert.False(Shown("restartCarButton"));
+        Run("PauseGame", "LeaveEvent", "wait 1");
+        Assert.False(Shown("returnParkourButton"));
+        Assert.True(Shown("restartCarButton"));
         Assert0();
     }
 

@@ -39,9 +39,10 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
-    public void CollisionLosesTheDrift()
+    public void CollisionLosesTheDriftAndItsBonus()
     {
-        Drift(15);
+        Drift(30);
+        Assert.True(Shown("cashBonusParent"));
         Run("CollidedCar");
         Assert.Equal("LOST!", Text("scoreTypeLabel"));
         Run(StopDrift, "wait 1.2", "PauseGame");
@@ -49,6 +50,7 @@ public class GameplayTests : GameTest
         Assert.False(Shown("scorePopupParent"));
         Assert.Equal(0f, TheManager.rcc_controller.NoS);
         Assert.Equal("0.00", Text("pauseDriftLabel"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Cash"));
     }
 
     [Fact]
@@ -318,8 +320,8 @@ public class GameplayTests : GameTest
     [Fact]
     public void MessagesAndInfoPanels()
     {
-        Run("OpenMessage Welcome!", "LockedMapInfo PORT");
-        Assert.Equal("Welcome!", Text("messageLabel"));
+        Run("OpenMessage Welcome to the city", "LockedMapInfo PORT");
+        Assert.Equal("Welcome to the city", Text("messageLabel"));
         Assert.True(Shown("messageParent"));
         Assert.Equal("PORT", Text("lockedMapTitle"));
         Assert.Contains("New maps are coming soon", Text("lockedMapInfo"));
@@ -328,6 +330,10 @@ public class GameplayTests : GameTest
         Assert.Contains("buy a car", Text("lockedMapInfo"));
         Run("DisableMessage", "DisableLockedMapInfo");
         Assert.False(Shown("messageParent") || Shown("lockedMapParent"));
+        Run("OpenMessageYield 1 Later", "wait 0.9");
+        Assert.False(Shown("messageParent"));
+        Run("wait 0.3");
+        Assert.Equal("Later", Text("messageLabel"));
 
         Run("UseMile", "EventInfo SpeedCamera");
         Assert.Equal("高速摄影机", Text("fastEventNameLabel"));
@@ -335,10 +341,11 @@ public class GameplayTests : GameTest
         Assert.Equal("300", Text("fastEventCashLabel"));
         Assert.True(Shown("fastEventInfoParent"));
 
-        Run("InstantiateNavArrow SpeedCamera Starter_Car");
-        NavArrow arrow = Host.Get<NavArrow>();
-        Assert.Same(Host.Find("SpeedCamera").transform, arrow.target);
-        Assert.Same(TheManager.carObject.transform, arrow.carTransform);
+        Run("InstantiateNavArrow SpeedCamera Starter_Car", "pos car 300 100 0", "wait 0.1");
+        Transform arrow = Host.Get<NavArrow>().transform;
+        Vector3 toCamera = new Vector3(-300, -100, 300);
+        Assert.Equal(new Vector3(300, 100, 0), arrow.position);
+        Assert.True(Vector3.Distance(arrow.rotation * new Vector3(0, 0, 1), toCamera * (1 / Vector3.Distance(toCamera, Vector3.zero))) < 0.001f);
         Assert0();
     }
 

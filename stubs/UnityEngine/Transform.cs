@@ -1,5 +1,6 @@
 // Stand-in for Unity's Transform: local position, rotation and scale, with the world values
 // worked out through the parent chain.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -130,6 +131,13 @@ namespace UnityEngine
         {
             get { return rotation.eulerAngles; }
             set { rotation = Quaternion.Euler(value); }
+        }
+
+        public void LookAt(Transform target)
+        {
+            Vector3 direction = target.position - position;
+            double flat = Math.Sqrt(direction.x * direction.x + direction.z * direction.z);
+            rotation = Quaternion.Euler((float)(-Math.Atan2(direction.y, flat) * 180 / Math.PI), (float)(Math.Atan2(direction.x, direction.z) * 180 / Math.PI), 0);
         }
     }
 }

@@ -4,4 +4,10 @@ public class NavArrow : MonoBehaviour
 {
     public Transform target;
     public Transform carTransform;
+
+    void Update()
+    {
+        transform.position = carTransform.position;
+        transform.LookAt(target);
+    }
 }

@@ -392,6 +392,8 @@ public partial class MenuController : MonoBehaviour
             Destroy(parkourParent);
             parkourDashboardParent.SetActive(false);
             DisableReturnParkourAdvisor();
+            restartCarButton.SetActive(true);
+            returnParkourButton.SetActive(false);
         }
 
         if (eventProperties.eventType == "StreetShow")
