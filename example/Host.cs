@@ -123,12 +123,16 @@ public static class Host
         {
             foreach (MethodInfo method in script.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
             {
+                if (method.Name != methodName || method.DeclaringType.Assembly != game)
+                {
+                    continue;
+                }
                 ParameterInfo[] parameters = method.GetParameters();
                 int last = parameters.Length - 1;
                 string[] args = last >= 0 && words.Length > last && parameters[last].ParameterType == typeof(string)
                     ? [.. words[..last], string.Join(" ", words[last..])] : words;
                 int required = Array.FindAll(parameters, p => !p.IsOptional).Length;
-                if (method.Name != methodName || method.DeclaringType.Assembly != game || args.Length < required || args.Length > parameters.Length)
+                if (args.Length < required || args.Length > parameters.Length)
                 {
                     continue;
                 }
