@@ -76,6 +76,7 @@ public class EventTests : GameTest
         Run("wait 3");
         Assert.Equal("GO!", Text("starterWaitLabel"));
         Assert.True(TheManager.rcc_controller.canControl);
+        Assert.Equal(new Vector3(100, 0, 0), TheManager.carObject.transform.position);
         Assert.True(Shown("timeTrialDashboardParent"));
         Assert.False(Shown("freeroamParent"));
         Assert.Equal("2", Text("totalLapLabel"));

@@ -20,9 +20,17 @@ public class GameplayTests : GameTest
 
     const string StopDrift = "set RCC_CarControllerV3.driftingNow false";
 
+    // A named player keeps cash and diamonds under keys that start with the name.
+    static void PlayAs(string player)
+    {
+        PlayerPrefs.SetString("CurrentPlayerName", player);
+        TheManager.currentPlayerName = player;
+    }
+
     [Fact]
     public void DriftIsRatedCountedAndPaysTheBonusZone()
     {
+        PlayAs("P");
         Drift(30);
         Assert.True(Shown("scorePopupParent"));
         Assert.Equal("很 好 的 漂 移 !", Text("scoreTypeLabel"));
@@ -33,7 +41,9 @@ public class GameplayTests : GameTest
         Assert.Equal("100", Text("bonusCashLabel"));
         Run(StopDrift, "wait 1.2", "PauseGame");
         Assert0();
-        Assert.Equal(100, PlayerPrefs.GetInt("Cash"));
+        Assert.Equal("+65", Text("extraNosLabel"));
+        Assert.Equal(100, PlayerPrefs.GetInt("PCash"));
+        Assert.Equal("100", Text("cashLabel"));
         Assert.False(Shown("cashBonusParent"));
         Assert.Equal("0.13", Text("pauseDriftLabel"));
     }
@@ -211,18 +221,23 @@ public class GameplayTests : GameTest
     public void PickupsPayAndShowTheirPanels()
     {
         PlayerPrefs.SetFloat("StarterCurrentCarPointMultiplier", 1);
+        PlayAs("P");
         Run("GeneralCash 250", "DiamondCollect d1", "GeneralItem CollectibleMap m1");
-        Assert.Equal(250, PlayerPrefs.GetInt("Cash"));
+        Assert.Equal(250, PlayerPrefs.GetInt("PCash"));
         Assert.Equal("250", Text("generalCashLabel"));
-        Assert.Equal(1, PlayerPrefs.GetInt("Diamond"));
-        Assert.Equal(1, PlayerPrefs.GetInt("DiamondCollectedd1"));
+        Assert.Equal(1, PlayerPrefs.GetInt("PDiamond"));
+        Assert.Equal(1, PlayerPrefs.GetInt("PDiamondCollectedd1"));
         Assert.Equal(110, TheManager.currentLevelPoint());
-        Assert.Equal(1, PlayerPrefs.GetInt("CollectibleMapm1"));
+        Assert.Equal(1, PlayerPrefs.GetInt("PCollectibleMapm1"));
         Assert.True(Shown("generalCashParent") && Shown("diamondCollectParent") && Shown("mapCollectedParent"));
         Run("DisableGeneralCash", "DisableDiamond", "DisableMapCollected");
         Assert.False(Shown("generalCashParent") || Shown("diamondCollectParent") || Shown("mapCollectedParent"));
+        Run("PauseGame");
+        Assert.Equal("250", Text("cashLabel"));
+        Assert.Equal("1", Text("diamondLabel"));
+        Run("PlayGame", "wait 0.1");
         Run("GeneralItem Key k2");
-        Assert.Equal(1, PlayerPrefs.GetInt("Keyk2"));
+        Assert.Equal(1, PlayerPrefs.GetInt("PKeyk2"));
         Assert.False(Shown("mapCollectedParent"));
 
         new GameObject("DoubleScore");
@@ -399,25 +414,26 @@ public class GameplayTests : GameTest
     {
         RewardedAdTimer.value = 1;
         TheManager.rewardedGameplayWatched = false;
+        PlayAs("P");
         Run("ShowRewardedVideoUnity");
-        Assert.Equal(0, PlayerPrefs.GetInt("Cash"));
+        Assert.Equal(0, PlayerPrefs.GetInt("PCash"));
         Assert.False(Shown("rewardAdSuccessParent"));
         Assert.False(TheManager.rewardedGameplayWatched);
 
         Advertisement.nextResult = ShowResult.Finished;
         Run("ShowRewardedVideoUnity");
-        Assert.Equal(1000, PlayerPrefs.GetInt("Cash"));
+        Assert.Equal(1000, PlayerPrefs.GetInt("PCash"));
         Assert.True(Shown("rewardAdSuccessParent"));
         Assert.True(TheManager.rewardedGameplayWatched);
 
         Advertisement.nextResult = ShowResult.Finished;
         Run("PauseGame", "ShowRewardedVideoUnity");
-        Assert.Equal(2000, PlayerPrefs.GetInt("Cash"));
+        Assert.Equal(2000, PlayerPrefs.GetInt("PCash"));
         Assert.Equal(2000.ToString("n0"), Text("cashLabel"));
         Assert.False(Menu.rewardedVideoButton.isEnabled);
         Advertisement.nextResult = ShowResult.Finished;
         Run("ShowRewardedVideoUnity");
-        Assert.Equal(2000, PlayerPrefs.GetInt("Cash"));
+        Assert.Equal(2000, PlayerPrefs.GetInt("PCash"));
         Assert0();
         TheManager.rewardedGameplayWatched = false;
         RewardedAdTimer.value = 1;

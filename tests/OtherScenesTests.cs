@@ -8,6 +8,9 @@ public class OtherScenesTests : GameTest
     {
         Run("pos CarStart 5 0 5");
         TheManager.currentCarID = "Other";
+        PlayerPrefs.SetInt("StarterCarLedEnabled", 1);
+        TheManager.rcc_controller = null; // the garage comes before any gameplay car
+        TheManager.carKeeper = null;
         TheManager.CreateCarForMenu(Host.Find("CarStart").transform, true);
         Run("wait 0.1");
         Assert0();

@@ -39,6 +39,7 @@ public class TheManagerRulesTests
         Assert.Equal(11, TheManager.cupReward());
         Assert.Equal(200, TheManager.currentBonus());
         PlayerPrefs.SetInt("CurrentEventLevel", 10);
+        Assert.Equal(0, TheManager.cupDifference());
         Assert.Equal(300, TheManager.cupReward());
         Assert.Equal(3000, TheManager.currentBonus());
         PlayerPrefs.SetInt("CurrentEventLevel", 11);

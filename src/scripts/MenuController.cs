@@ -15,8 +15,8 @@ public partial class MenuController : MonoBehaviour
 
 		int cinematicRandom = Random.Range (1, 5);
 		Transform cinematicPositions = TheManager.cinematicCameraPositionsParent.transform;
-		TheManager.rcc_camera.transform.SetParent (cinematicPositions.GetChild ((previousCinematicRandom + cinematicRandom) % (cinematicPositions.childCount - 1)));
-		previousCinematicRandom = cinematicRandom;
+		TheManager.rcc_camera.transform.SetParent (cinematicPositions.GetChild ((previousCinematicRandom + cinematicRandom) % cinematicPositions.childCount));
+		previousCinematicRandom = (previousCinematicRandom + cinematicRandom) % cinematicPositions.childCount;
 
 		TheManager.rcc_camera.transform.parent.gameObject.SetActive (true);
 		TheManager.rcc_camera.transform.localPosition = new Vector3 (0, 0, 3);
@@ -208,7 +208,7 @@ public partial class MenuController : MonoBehaviour
 		yield return new WaitForSeconds (1);
 
 		cashBonusParent.SetActive (false);
-		PlayerPrefs.SetInt (@"Cash", PlayerPrefs.GetInt (@"Cash") + bonusCashTemp);
+		PlayerPrefs.SetInt (TheManager.currentPlayerName + "Cash", PlayerPrefs.GetInt (TheManager.currentPlayerName + "Cash") + bonusCashTemp);
 		bonusCashTemp = 0;
 	}
 

@@ -265,6 +265,11 @@ namespace UnityEngine
         {
             return Math.Max(a, b);
         }
+
+        public static int Min(int a, int b)
+        {
+            return Math.Min(a, b);
+        }
     }
 
     public static class Random

@@ -28,6 +28,6 @@ public class TimerObject : MonoBehaviour
     {
         mc.currentTimerLabel.text = string.Empty + Mathf.Floor(time / 60f).ToString("00") + ":" +
                                     Mathf.Floor(time % 60f).ToString("00") + ":" +
-                                    (time * 100f % 100f).ToString("00");
+                                    Mathf.Floor(time * 100f % 100f).ToString("00");
     }
 }
