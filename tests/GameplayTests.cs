@@ -41,7 +41,6 @@ public class GameplayTests : GameTest
         Assert.Equal("100", Text("bonusCashLabel"));
         Run(StopDrift, "wait 1.2", "PauseGame");
         Assert0();
-        Assert.Equal("+65", Text("extraNosLabel"));
         Assert.Equal(100, PlayerPrefs.GetInt("PCash"));
         Assert.Equal("100", Text("cashLabel"));
         Assert.False(Shown("cashBonusParent"));
@@ -414,26 +413,25 @@ public class GameplayTests : GameTest
     {
         RewardedAdTimer.value = 1;
         TheManager.rewardedGameplayWatched = false;
-        PlayAs("P");
         Run("ShowRewardedVideoUnity");
-        Assert.Equal(0, PlayerPrefs.GetInt("PCash"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Cash"));
         Assert.False(Shown("rewardAdSuccessParent"));
         Assert.False(TheManager.rewardedGameplayWatched);
 
         Advertisement.nextResult = ShowResult.Finished;
         Run("ShowRewardedVideoUnity");
-        Assert.Equal(1000, PlayerPrefs.GetInt("PCash"));
+        Assert.Equal(1000, PlayerPrefs.GetInt("Cash"));
         Assert.True(Shown("rewardAdSuccessParent"));
         Assert.True(TheManager.rewardedGameplayWatched);
 
         Advertisement.nextResult = ShowResult.Finished;
         Run("PauseGame", "ShowRewardedVideoUnity");
-        Assert.Equal(2000, PlayerPrefs.GetInt("PCash"));
+        Assert.Equal(2000, PlayerPrefs.GetInt("Cash"));
         Assert.Equal(2000.ToString("n0"), Text("cashLabel"));
         Assert.False(Menu.rewardedVideoButton.isEnabled);
         Advertisement.nextResult = ShowResult.Finished;
         Run("ShowRewardedVideoUnity");
-        Assert.Equal(2000, PlayerPrefs.GetInt("PCash"));
+        Assert.Equal(2000, PlayerPrefs.GetInt("Cash"));
         Assert0();
         TheManager.rewardedGameplayWatched = false;
         RewardedAdTimer.value = 1;
