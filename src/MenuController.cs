@@ -203,8 +203,8 @@ public partial class MenuController : MonoBehaviour
 
 		TheManager.rcc_camera.transform.parent.gameObject.SetActive(false);
 		int randomOffset = UnityEngine.Random.Range(1, 5);
-		TheManager.rcc_camera.transform.SetParent(TheManager.cinematicCameraPositionsParent.transform.GetChild((this.previousCinematicRandom + randomOffset) % TheManager.cinematicCameraPositionsParent.transform.childCount));
 		this.previousCinematicRandom = (this.previousCinematicRandom + randomOffset) % TheManager.cinematicCameraPositionsParent.transform.childCount;
+		TheManager.rcc_camera.transform.SetParent(TheManager.cinematicCameraPositionsParent.transform.GetChild(this.previousCinematicRandom));
 		TheManager.rcc_camera.transform.parent.gameObject.SetActive(true);
 		TheManager.rcc_camera.transform.localPosition = new Vector3(0f, 0f, 3f);
 		TheManager.rcc_camera.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);

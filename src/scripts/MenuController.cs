@@ -15,8 +15,8 @@ public partial class MenuController : MonoBehaviour
 
 		int cinematicRandom = Random.Range (1, 5);
 		Transform cinematicPositions = TheManager.cinematicCameraPositionsParent.transform;
-		TheManager.rcc_camera.transform.SetParent (cinematicPositions.GetChild ((previousCinematicRandom + cinematicRandom) % cinematicPositions.childCount));
 		previousCinematicRandom = (previousCinematicRandom + cinematicRandom) % cinematicPositions.childCount;
+		TheManager.rcc_camera.transform.SetParent (cinematicPositions.GetChild (previousCinematicRandom));
 
 		TheManager.rcc_camera.transform.parent.gameObject.SetActive (true);
 		TheManager.rcc_camera.transform.localPosition = new Vector3 (0, 0, 3);
