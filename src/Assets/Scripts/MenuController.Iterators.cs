@@ -6,14 +6,14 @@ using UnityEngine;
 
 public partial class MenuController : MonoBehaviour
 {
-    private sealed class ek : IEnumerator<object>, IEnumerator, IDisposable
+    private sealed class FreezeFrameIterator : IEnumerator<object>, IEnumerator, IDisposable
     {
         private int state;
         private object current;
-        public MenuController adn;
+        public MenuController menu;
 
         [DebuggerHidden]
-        public ek(int state)
+        public FreezeFrameIterator(int state)
         {
             this.state = state;
         }
@@ -25,9 +25,7 @@ public partial class MenuController : MonoBehaviour
 
         bool IEnumerator.MoveNext()
         {
-            int currentState = state;
-            MenuController menu = adn;
-            switch (currentState)
+            switch (state)
             {
                 default:
                     return false;
@@ -79,19 +77,19 @@ public partial class MenuController : MonoBehaviour
 
     private IEnumerator StartTimeTrialMode()
     {
-        el routine = new el(0);
-        routine.adq = this;
+        StartTimeTrialModeIterator routine = new StartTimeTrialModeIterator(0);
+        routine.menu = this;
         return routine;
     }
 
-    private sealed class el : IEnumerator<object>, IEnumerator, IDisposable
+    private sealed class StartTimeTrialModeIterator : IEnumerator<object>, IEnumerator, IDisposable
     {
         private int state;
         private object current;
-        public MenuController adq;
+        public MenuController menu;
 
         [DebuggerHidden]
-        public el(int state)
+        public StartTimeTrialModeIterator(int state)
         {
             this.state = state;
         }
@@ -103,9 +101,7 @@ public partial class MenuController : MonoBehaviour
 
         bool IEnumerator.MoveNext()
         {
-            int currentState = state;
-            MenuController menu = adq;
-            switch (currentState)
+            switch (state)
             {
                 default:
                     return false;
@@ -154,10 +150,10 @@ public partial class MenuController : MonoBehaviour
                     {
                         UnityEngine.Object.Destroy(menu.timeTrialParent);
                     }
-                    menu.timeTrialParent = (Instantiate(Resources.Load<GameObject>(("Events/" + PlayerPrefs.GetInt(menu.eventProperties.eventType + "Level" + menu.eventProperties.eventNo) + "/TimeTrials/") + menu.eventProperties.eventNo + "_TimeTrial")) as GameObject);
+                    menu.timeTrialParent = Instantiate(Resources.Load<GameObject>("Events/" + PlayerPrefs.GetInt(menu.eventProperties.eventType + "Level" + menu.eventProperties.eventNo) + "/TimeTrials/" + menu.eventProperties.eventNo + "_TimeTrial"));
                     if (menu.checkpointCollider == null)
                     {
-                        menu.checkpointCollider = (Instantiate(Resources.Load<GameObject>("Events/CheckpointCollider")) as GameObject);
+                        menu.checkpointCollider = Instantiate(Resources.Load<GameObject>("Events/CheckpointCollider"));
                     }
                     else
                     {
@@ -190,7 +186,7 @@ public partial class MenuController : MonoBehaviour
                     menu.extraTimeTrialDiamondLabel.text = string.Empty + menu.eventBoostDiamond();
                     if (menu.timerObject == null)
                     {
-                        menu.timerObject = (Instantiate(Resources.Load<GameObject>("TimerObject")) as GameObject);
+                        menu.timerObject = Instantiate(Resources.Load<GameObject>("TimerObject"));
                     }
                     menu.timerClass = menu.timerObject.GetComponent<TimerObject>();
                     menu.timerClass.time = menu.eventProperties.time;
@@ -234,19 +230,19 @@ public partial class MenuController : MonoBehaviour
 
     private IEnumerator StartParkourMode()
     {
-        em routine = new em(0);
-        routine.adt = this;
+        StartParkourModeIterator routine = new StartParkourModeIterator(0);
+        routine.menu = this;
         return routine;
     }
 
-    private sealed class em : IEnumerator<object>, IEnumerator, IDisposable
+    private sealed class StartParkourModeIterator : IEnumerator<object>, IEnumerator, IDisposable
     {
         private int state;
         private object current;
-        public MenuController adt;
+        public MenuController menu;
 
         [DebuggerHidden]
-        public em(int state)
+        public StartParkourModeIterator(int state)
         {
             this.state = state;
         }
@@ -258,9 +254,7 @@ public partial class MenuController : MonoBehaviour
 
         bool IEnumerator.MoveNext()
         {
-            int currentState = state;
-            MenuController menu = adt;
-            switch (currentState)
+            switch (state)
             {
                 default:
                     return false;
@@ -297,11 +291,11 @@ public partial class MenuController : MonoBehaviour
                     menu.eventTriggerParent.SetActive(false);
                     if (menu.parkourParent == null)
                     {
-                        menu.parkourParent = (Instantiate(Resources.Load<GameObject>("Events/" + PlayerPrefs.GetInt(menu.eventProperties.eventType + "Level" + menu.eventProperties.eventNo) + "/Parkours/" + menu.eventProperties.eventNo + "_Parkour")) as GameObject);
+                        menu.parkourParent = Instantiate(Resources.Load<GameObject>("Events/" + PlayerPrefs.GetInt(menu.eventProperties.eventType + "Level" + menu.eventProperties.eventNo) + "/Parkours/" + menu.eventProperties.eventNo + "_Parkour"));
                     }
                     if (menu.checkpointCollider == null)
                     {
-                        menu.checkpointCollider = (Instantiate(Resources.Load<GameObject>("Events/CheckpointColliderParkour")) as GameObject);
+                        menu.checkpointCollider = Instantiate(Resources.Load<GameObject>("Events/CheckpointColliderParkour"));
                     }
                     else
                     {
@@ -377,14 +371,14 @@ public partial class MenuController : MonoBehaviour
         }
     }
 
-    private sealed class en : IEnumerator<object>, IEnumerator, IDisposable
+    private sealed class StartStreetShowModeIterator : IEnumerator<object>, IEnumerator, IDisposable
     {
         private int state;
         private object current;
-        public MenuController adw;
+        public MenuController menu;
 
         [DebuggerHidden]
-        public en(int state)
+        public StartStreetShowModeIterator(int state)
         {
             this.state = state;
         }
@@ -396,9 +390,7 @@ public partial class MenuController : MonoBehaviour
 
         bool IEnumerator.MoveNext()
         {
-            int currentState = state;
-            MenuController menu = adw;
-            switch (currentState)
+            switch (state)
             {
                 default:
                     return false;
@@ -443,7 +435,7 @@ public partial class MenuController : MonoBehaviour
                     }
                     Resources.UnloadUnusedAssets();
                     GC.Collect();
-                    menu.streetShowParent = (Instantiate(Resources.Load<GameObject>("Events/" + PlayerPrefs.GetInt(menu.eventProperties.eventType + "Level" + menu.eventProperties.eventNo) + "/StreetShows/" + menu.eventProperties.eventNo + "_StreetShow")) as GameObject);
+                    menu.streetShowParent = Instantiate(Resources.Load<GameObject>("Events/" + PlayerPrefs.GetInt(menu.eventProperties.eventType + "Level" + menu.eventProperties.eventNo) + "/StreetShows/" + menu.eventProperties.eventNo + "_StreetShow"));
                     MeshShadowEditor component = menu.streetShowParent.AddComponent<MeshShadowEditor>();
                     component.callManually = true;
                     component.editReceivingShadows = true;
@@ -471,7 +463,7 @@ public partial class MenuController : MonoBehaviour
                     menu.extraTimeSmashDiamondLabel.text = string.Empty + menu.eventBoostDiamond();
                     if (menu.timerObject == null)
                     {
-                        menu.timerObject = (Instantiate(Resources.Load<GameObject>("TimerObject")) as GameObject);
+                        menu.timerObject = Instantiate(Resources.Load<GameObject>("TimerObject"));
                     }
                     menu.timerClass = menu.timerObject.GetComponent<TimerObject>();
                     menu.timerClass.time = menu.eventProperties.time;
@@ -513,14 +505,14 @@ public partial class MenuController : MonoBehaviour
         }
     }
 
-    private sealed class eo : IEnumerator<object>, IEnumerator, IDisposable
+    private sealed class StartDriftExtremeModeIterator : IEnumerator<object>, IEnumerator, IDisposable
     {
         private int state;
         private object current;
-        public MenuController adz;
+        public MenuController menu;
 
         [DebuggerHidden]
-        public eo(int state)
+        public StartDriftExtremeModeIterator(int state)
         {
             this.state = state;
         }
@@ -532,9 +524,7 @@ public partial class MenuController : MonoBehaviour
 
         bool IEnumerator.MoveNext()
         {
-            int currentState = state;
-            MenuController menu = adz;
-            switch (currentState)
+            switch (state)
             {
                 default:
                     return false;
@@ -578,7 +568,7 @@ public partial class MenuController : MonoBehaviour
                     }
                     Resources.UnloadUnusedAssets();
                     GC.Collect();
-                    menu.driftExtremeParent = (Instantiate(Resources.Load<GameObject>("Events/" + PlayerPrefs.GetInt(menu.eventProperties.eventType + "Level" + menu.eventProperties.eventNo) + "/DriftExtremes/" + menu.eventProperties.eventNo + "_DriftExtreme")) as GameObject);
+                    menu.driftExtremeParent = Instantiate(Resources.Load<GameObject>("Events/" + PlayerPrefs.GetInt(menu.eventProperties.eventType + "Level" + menu.eventProperties.eventNo) + "/DriftExtremes/" + menu.eventProperties.eventNo + "_DriftExtreme"));
                     if (!menu.eventProperties.driftCheckpointMode)
                     {
                         TheManager.carObject.transform.position = menu.driftExtremeParent.GetComponent<CheckPointKeeper>().checkpoints[0].transform.position;
@@ -603,7 +593,7 @@ public partial class MenuController : MonoBehaviour
                         menu.driftExtremeCheckpointParent.SetActive(true);
                         if (menu.checkpointCollider == null)
                         {
-                            menu.checkpointCollider = (Instantiate(Resources.Load<GameObject>("Events/DriftCheckpoint")) as GameObject);
+                            menu.checkpointCollider = Instantiate(Resources.Load<GameObject>("Events/DriftCheckpoint"));
                         }
                         else
                         {
@@ -634,7 +624,7 @@ public partial class MenuController : MonoBehaviour
                     {
                         if (menu.timerObject == null)
                         {
-                            menu.timerObject = (Instantiate(Resources.Load<GameObject>("TimerObject")) as GameObject);
+                            menu.timerObject = Instantiate(Resources.Load<GameObject>("TimerObject"));
                         }
                         menu.timerClass = menu.timerObject.GetComponent<TimerObject>();
                         menu.timerClass.time = menu.eventProperties.time;
