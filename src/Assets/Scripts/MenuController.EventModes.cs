@@ -8,7 +8,7 @@ public partial class MenuController : MonoBehaviour
 {
     private IEnumerator StartStreetShowMode()
     {
-        yield return (object) new WaitForSecondsRealtime(1f);
+        yield return new WaitForSecondsRealtime(1f);
 
         StartCoroutine(KeepCarSamePlace());
 
@@ -82,14 +82,14 @@ public partial class MenuController : MonoBehaviour
         ResetCarInputs();
         TheManager.rcc_controller.canControl = false;
 
-        float num2 = eventProperties.time;
-        currentTimerLabel.text = string.Empty + Mathf.Floor(num2 / 60f).ToString("00") +
-                                 ":" + Mathf.Floor(num2 % 60f).ToString("00") + ":" + (num2 * 100 %
+        float time = eventProperties.time;
+        currentTimerLabel.text = string.Empty + Mathf.Floor(time / 60f).ToString("00") +
+                                 ":" + Mathf.Floor(time % 60f).ToString("00") + ":" + (time * 100 %
                                                                                       100)
                                  .ToString("00");
 
         countdownCo = StartCoroutine(CountDownChallenge());
-        yield return (object) new WaitForSeconds(3.5f);
+        yield return new WaitForSeconds(3.5f);
         extraTimeSmashButton.gameObject.SetActive(true);
 
         extraTimeSmashDiamondLabel.text = string.Empty + eventBoostDiamond();
@@ -105,12 +105,12 @@ public partial class MenuController : MonoBehaviour
         TheManager.rcc_controller.canControl = true;
         TheManager.rcc_controller.handbrakeInput = 0f;
         gasButton.Pressed();
-        yield return (object) new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1f);
     }
 
     private IEnumerator StartDriftExtremeMode()
     {
-        yield return (object) new WaitForSecondsRealtime(1f);
+        yield return new WaitForSecondsRealtime(1f);
         driftEventMode = true;
         StartCoroutine(KeepCarSamePlace());
         if (TheManager.trafficMode)
@@ -143,7 +143,7 @@ public partial class MenuController : MonoBehaviour
         eventTriggerParent.SetActive(false);
         driftExtremeSlider.value = 0;
         wrongWay = false;
-        int num =
+        int driftExtremeLevel =
                 PlayerPrefs.GetInt(eventProperties.eventType + "Level" + eventProperties.eventNo);
         if (driftExtremeParent != null)
         {
@@ -152,7 +152,7 @@ public partial class MenuController : MonoBehaviour
         Resources.UnloadUnusedAssets();
         GC.Collect();
         driftExtremeParent = Instantiate<GameObject>(
-                Resources.Load<GameObject>("Events/" + num + "/DriftExtremes/" +
+                Resources.Load<GameObject>("Events/" + driftExtremeLevel + "/DriftExtremes/" +
                                            eventProperties.eventNo
                                            + "_DriftExtreme"));
         if (!eventProperties.driftCheckpointMode)
@@ -166,9 +166,9 @@ public partial class MenuController : MonoBehaviour
             driftExtremeTimeParent.SetActive(true);
             driftExtremeCheckpointParent.SetActive(false);
 
-            float tick = eventProperties.time;
-            currentTimerLabel.text = string.Empty + Mathf.Floor(tick / 60).ToString("00") + ":" +
-                                     Mathf.Floor(tick % 60).ToString("00") + ":" + (tick * 100 % 100)
+            float time = eventProperties.time;
+            currentTimerLabel.text = string.Empty + Mathf.Floor(time / 60).ToString("00") + ":" +
+                                     Mathf.Floor(time % 60).ToString("00") + ":" + (time * 100 % 100)
                                      .ToString("00");
             MeshShadowEditor meshShadowEditor =
                     driftExtremeParent.AddComponent<MeshShadowEditor>();
@@ -215,7 +215,7 @@ public partial class MenuController : MonoBehaviour
         ResetCarInputs();
         TheManager.rcc_controller.canControl = false;
         countdownCo = StartCoroutine(CountDownChallenge());
-        yield return (object) new WaitForSeconds(3.5f);
+        yield return new WaitForSeconds(3.5f);
 
         if (!eventProperties.driftCheckpointMode)
         {
@@ -257,7 +257,7 @@ public partial class MenuController : MonoBehaviour
             oneClip = Resources.Load<AudioClip>("Audios/One");
             goClip = Resources.Load<AudioClip>("Audios/Go");
         }
-        yield return (object) new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(0.5f);
         effectAudioSource.PlayOneShot(threeClip);
         starterWaitLabel.text = "3";
         starterWaitParent.gameObject.GetComponent<TweenAlpha>().enabled = true;
@@ -268,7 +268,7 @@ public partial class MenuController : MonoBehaviour
         starterWaitLabel.gameObject.GetComponent<TweenAlpha>().ResetToBeginning();
         starterWaitLabel.gameObject.GetComponent<TweenScale>().enabled = true;
         starterWaitLabel.gameObject.GetComponent<TweenScale>().ResetToBeginning();
-        yield return (object) new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1f);
         effectAudioSource.PlayOneShot(twoClip);
         starterWaitLabel.text = "2";
         starterWaitParent.gameObject.GetComponent<TweenAlpha>().enabled = true;
@@ -279,7 +279,7 @@ public partial class MenuController : MonoBehaviour
         starterWaitLabel.gameObject.GetComponent<TweenAlpha>().ResetToBeginning();
         starterWaitLabel.gameObject.GetComponent<TweenScale>().enabled = true;
         starterWaitLabel.gameObject.GetComponent<TweenScale>().ResetToBeginning();
-        yield return (object) new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1f);
         effectAudioSource.PlayOneShot(oneClip);
         starterWaitLabel.text = "1";
         starterWaitParent.gameObject.GetComponent<TweenAlpha>().enabled = true;
@@ -290,7 +290,7 @@ public partial class MenuController : MonoBehaviour
         starterWaitLabel.gameObject.GetComponent<TweenAlpha>().ResetToBeginning();
         starterWaitLabel.gameObject.GetComponent<TweenScale>().enabled = true;
         starterWaitLabel.gameObject.GetComponent<TweenScale>().ResetToBeginning();
-        yield return (object) new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1f);
         TheManager.rcc_controller.canControl = true;
         TheManager.rcc_controller.handbrakeInput = 0f;
         gasButton.Pressed();
@@ -304,7 +304,7 @@ public partial class MenuController : MonoBehaviour
         starterWaitLabel.gameObject.GetComponent<TweenAlpha>().ResetToBeginning();
         starterWaitLabel.gameObject.GetComponent<TweenScale>().enabled = true;
         starterWaitLabel.gameObject.GetComponent<TweenScale>().ResetToBeginning();
-        yield return (object) new WaitForSeconds(1f);
+        yield return new WaitForSeconds(1f);
         starterWaitParent.SetActive(false);
     }
 
@@ -318,7 +318,7 @@ public partial class MenuController : MonoBehaviour
         retryEventButton.GetComponent<UIButton>().isEnabled = false;
         leaveEventbutton.GetComponent<UIButton>().isEnabled = false;
 
-        yield return (object) new WaitForSecondsRealtime(0.2f);
+        yield return new WaitForSecondsRealtime(0.2f);
 
         TheManager.rcc_controller.enabled = true;
         TheManager.dontApplyDownforce = false;
@@ -344,7 +344,7 @@ public partial class MenuController : MonoBehaviour
         flashEventContinue.SetActive(true);
         TheManager.AlphaTweener(flashEventContinue);
         eventFinishedContinueButton.GetComponent<UIButton>().isEnabled = false;
-        yield return (object) new WaitForSecondsRealtime(0.2f);
+        yield return new WaitForSecondsRealtime(0.2f);
 
         eventMenu = false;
         zeroLose = false;
@@ -446,7 +446,7 @@ public partial class MenuController : MonoBehaviour
 
     private IEnumerator ShowGravitySound()
     {
-        yield return (object) new WaitForSeconds(0.870f);
+        yield return new WaitForSeconds(0.870f);
         if (gravitySoundObject == null)
         {
             gravitySoundObject = Instantiate(Resources.Load<GameObject>("Misc/GravitySound"));
