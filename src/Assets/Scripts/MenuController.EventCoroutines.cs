@@ -276,7 +276,7 @@ public partial class MenuController : MonoBehaviour
 		float remainingCash = this.eventProperties.loseCash;
 		while (remainingCash > 0f)
 		{
-			this.acceptLoseCashLabel.text = Mathf.Clamp(remainingCash, 0f, (float)this.eventProperties.loseCash).ToString("n0");
+			this.acceptLoseCashLabel.text = Mathf.Clamp(remainingCash, 0f, this.eventProperties.loseCash).ToString("n0");
 			yield return null;
 			remainingCash -= this.eventProperties.loseCash / 100f;
 		}
